@@ -368,7 +368,7 @@ namespace CommonLIB
             }
             catch (Exception ex)
             {
-                throw new Exception("在文件加密的时候出现错误！错误提示： \n" + ex.Message);
+                throw new Exception("在文件解密的时候出现错误！错误提示： \n" + ex.Message);
             }
         }
     }
