@@ -40,14 +40,12 @@ namespace CommonLIB
             string[] file = Directory.GetFiles(sourcePath);
             for (int i = 0; i < file.Length; i++)
             {
-                string[] filearray = file[i].Split('\\');
-                File.Copy(file[i], objPath + "\\" + filearray[filearray.Length - 1], true);
+                File.Copy(file[i], objPath + "\\" + Path.GetFileName(file[i]), true);
             }
             string[] dir = Directory.GetDirectories(sourcePath);
             for (int j = 0; j < dir.Length; j++)
             {
-                string[] dirarray = dir[j].Split('\\');
-                CopyFile(dir[j], objPath + "\\" + dirarray[dirarray.Length - 1]);
+                CopyFile(dir[j], objPath + "\\" + Path.GetFileName(dir[j]));
             }
         }
 
@@ -229,7 +227,7 @@ namespace CommonLIB
                     S = Path.GetDirectoryName(Assembly.Load(Assembly.GetExecutingAssembly().GetName()).GetName().CodeBase) + @"\" + fileName;
             }
 
-            S = S.Replace("file:\\", "");
+            S = S.Replace("file:\\", "").Replace("file:/", "/");
 
             if (!CheckExists)
             {
