@@ -29,24 +29,25 @@ namespace AutoUpdate
             return xn;
         }
         /// <summary>
-        /// 根据XPath返回字符串
+        /// 根据XPath返回字符串，节点不存在时返回null
         /// </summary>
         /// <param name="xPath"></param>
         /// <returns></returns>
         public string GetNodeValue(string xPath)
         {
             XmlNode xn = this.SelectSingleNode(xPath);
-            return xn.InnerText;
+            return xn == null ? null : xn.InnerText;
         }
 
         /// <summary>
-        /// 根据xpath返回子节点列表
+        /// 根据xpath返回子节点列表，节点不存在时返回null
         /// </summary>
         /// <param name="xPath"></param>
         /// <returns></returns>
         public XmlNodeList GetNodeList(string xPath)
         {
-            XmlNodeList xnlist = this.SelectSingleNode(xPath).ChildNodes;
+            XmlNode xn = this.SelectSingleNode(xPath);
+            XmlNodeList xnlist = xn == null ? null : xn.ChildNodes;
             return xnlist;
         }
     }
