@@ -91,7 +91,7 @@ namespace CommonLIB
                     //   采集当前MAC 
                     if (i > 0) strMac += ":"; //单网卡的情况下应该不会执行。 
                     string sTemp = "{0,2:X}{1,2:X}{2,2:X}{3,2:X}{4,2:X}{5,2:X}";
-                    strMac = string.Format(sTemp, adapter.adapt.adapter_address[0], adapter.adapt.adapter_address[1], adapter.adapt.adapter_address[2], adapter.adapt.adapter_address[3], adapter.adapt.adapter_address[4], adapter.adapt.adapter_address[5]);
+                    strMac += string.Format(sTemp, adapter.adapt.adapter_address[0], adapter.adapt.adapter_address[1], adapter.adapt.adapter_address[2], adapter.adapt.adapter_address[3], adapter.adapt.adapter_address[4], adapter.adapt.adapter_address[5]);
                 }
             }
             //   把6个空格字符置换为“0” 
@@ -273,8 +273,17 @@ namespace CommonLIB
             {
                 //打开输入文件
                 FileStream inFile = new FileStream(inFileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                //打开输出文件
-                FileStream outFile = new FileStream(outFileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+                //打开输出文件，打不开时先关闭输入文件
+                FileStream outFile;
+                try
+                {
+                    outFile = new FileStream(outFileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+                }
+                catch
+                {
+                    inFile.Close();
+                    throw;
+                }
                 try
                 {
                     outFile.SetLength(0);
@@ -329,8 +338,17 @@ namespace CommonLIB
             {
                 //打开输入文件
                 FileStream inFile = new FileStream(inFileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                //打开输出文件
-                FileStream outFile = new FileStream(outFileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+                //打开输出文件，打不开时先关闭输入文件
+                FileStream outFile;
+                try
+                {
+                    outFile = new FileStream(outFileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+                }
+                catch
+                {
+                    inFile.Close();
+                    throw;
+                }
                 try
                 {
                     outFile.SetLength(0);
