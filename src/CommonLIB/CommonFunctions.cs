@@ -288,11 +288,14 @@ namespace CommonLIB
         {
             cpuInfo = "";
             ManagementClass cimobject = new ManagementClass("Win32_Processor");
-            ManagementObjectCollection moc = cimobject.GetInstances();
-            foreach (ManagementObject mo in moc)
+            using (ManagementObjectCollection moc = cimobject.GetInstances())
             {
-                cpuInfo = mo.Properties["ProcessorId"].Value.ToString();
-                return true;
+                foreach (ManagementObject mo in moc)
+                {
+                    if (mo.Properties["ProcessorId"].Value == null) continue;
+                    cpuInfo = mo.Properties["ProcessorId"].Value.ToString();
+                    return true;
+                }
             }
             return false;
         }

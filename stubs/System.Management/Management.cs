@@ -102,7 +102,7 @@ namespace System.Management
     {
     }
 
-    public class ManagementObjectCollection
+    public class ManagementObjectCollection : IDisposable
     {
         private readonly List<ManagementObject> _objects;
 
@@ -114,6 +114,11 @@ namespace System.Management
         public ManagementObjectEnumerator GetEnumerator()
         {
             return new ManagementObjectEnumerator(_objects.GetEnumerator());
+        }
+
+        public void Dispose()
+        {
+            _objects.Clear();
         }
 
         public class ManagementObjectEnumerator : IDisposable
