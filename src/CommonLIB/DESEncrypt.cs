@@ -31,8 +31,8 @@ namespace CommonLIB
             catch { }
             //   加载操作系统组件信息
             string filePath = System.IO.Path.Combine(System.Environment.SystemDirectory, "user32.dll");
-            string srtDate = System.IO.File.GetCreationTime(filePath).ToString("yyyyMMddHHmmssfff");
-            return MD5(strMac + srtDate);
+            string strDate = System.IO.File.GetCreationTime(filePath).ToString("yyyyMMddHHmmssfff");
+            return MD5(strMac + strDate);
         }
         /// <summary>
         /// MD5加密
@@ -57,13 +57,13 @@ namespace CommonLIB
         {
             string strMac = "";
 
-            int numAdapters;
+            int bufferSize;
             NCB ncb;
-            numAdapters = System.Runtime.InteropServices.Marshal.SizeOf(typeof(LANA_ENUM));
+            bufferSize = System.Runtime.InteropServices.Marshal.SizeOf(typeof(LANA_ENUM));
             ncb = new NCB();
             ncb.ncb_command = Convert.ToByte((int)NCBCONST.NCBENUM);
-            ncb.ncb_buffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(numAdapters);
-            ncb.ncb_length = (UInt16)numAdapters;
+            ncb.ncb_buffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(bufferSize);
+            ncb.ncb_length = (UInt16)bufferSize;
             char retCode = Win32API.Netbios(ref ncb);
             LANA_ENUM lenum = (LANA_ENUM)System.Runtime.InteropServices.Marshal.PtrToStructure(ncb.ncb_buffer, typeof(LANA_ENUM));
             System.Runtime.InteropServices.Marshal.FreeHGlobal(ncb.ncb_buffer);
@@ -80,9 +80,9 @@ namespace CommonLIB
                 ncb.ncb_command = (int)NCBCONST.NCBASTAT;
                 ncb.ncb_lana_num = lenum.lana[i];
                 ncb.ncb_callname[0] = (byte)'*';
-                numAdapters = System.Runtime.InteropServices.Marshal.SizeOf(typeof(ADAPTER_STATUS)) + System.Runtime.InteropServices.Marshal.SizeOf(typeof(NAME_BUFFER)) * (int)NCBCONST.NUM_NAMEBUF;
-                ncb.ncb_buffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(numAdapters);
-                ncb.ncb_length = (UInt16)numAdapters;
+                bufferSize = System.Runtime.InteropServices.Marshal.SizeOf(typeof(ADAPTER_STATUS)) + System.Runtime.InteropServices.Marshal.SizeOf(typeof(NAME_BUFFER)) * (int)NCBCONST.NUM_NAMEBUF;
+                ncb.ncb_buffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(bufferSize);
+                ncb.ncb_length = (UInt16)bufferSize;
                 retCode = Win32API.Netbios(ref ncb);
                 adapter.adapt = (ADAPTER_STATUS)System.Runtime.InteropServices.Marshal.PtrToStructure(ncb.ncb_buffer, typeof(ADAPTER_STATUS));
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(ncb.ncb_buffer);
@@ -358,8 +358,8 @@ namespace CommonLIB
                     int len;                     //当前读取的字节数  
                     DES des = new DESCryptoServiceProvider();
                     //CreateDecryptor(key，IV)第一个参数是密钥，第二个参数是密钥向量  
-                    ICryptoTransform encrypto = des.CreateDecryptor(System.Text.Encoding.UTF8.GetBytes(encKeyStr), System.Text.Encoding.UTF8.GetBytes(initVecStr));
-                    CryptoStream cs = new CryptoStream(outFile, encrypto, CryptoStreamMode.Write);
+                    ICryptoTransform decrypto = des.CreateDecryptor(System.Text.Encoding.UTF8.GetBytes(encKeyStr), System.Text.Encoding.UTF8.GetBytes(initVecStr));
+                    CryptoStream cs = new CryptoStream(outFile, decrypto, CryptoStreamMode.Write);
                     try
                     {
                         //把数据解密然后写入到输出文件中 
