@@ -41,10 +41,9 @@ namespace CommonLIB
         /// <returns></returns>
         public static string MD5(string str)
         {
-            string source = str;
             string md5String = "";
             System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create();
-            byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(source));
+            byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(str));
             for (int i = 0; i < result.Length; i++)
             {
                 string cc = result[i].ToString("x");
@@ -61,7 +60,7 @@ namespace CommonLIB
             NCB ncb;
             bufferSize = System.Runtime.InteropServices.Marshal.SizeOf(typeof(LANA_ENUM));
             ncb = new NCB();
-            ncb.ncb_command = Convert.ToByte((int)NCBCONST.NCBENUM);
+            ncb.ncb_command = (int)NCBCONST.NCBENUM;
             ncb.ncb_buffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(bufferSize);
             ncb.ncb_length = (UInt16)bufferSize;
             char retCode = Win32API.Netbios(ref ncb);
@@ -300,7 +299,7 @@ namespace CommonLIB
                         //通过CreateEncryptor（）创建的对称性加密对象，把数据加密然后写入到输出文件中 
                         while (rdlen < totlen)
                         {
-                            len = inFile.Read(bin, 0, 100);
+                            len = inFile.Read(bin, 0, bin.Length);
                             //把incrypt文件加密写入到outcrypt文件中  
                             cs.Write(bin, 0, len);
                             rdlen = rdlen + len;
@@ -365,7 +364,7 @@ namespace CommonLIB
                         //把数据解密然后写入到输出文件中 
                         while (rdlen < totlen)
                         {
-                            len = inFile.Read(bin, 0, 100);
+                            len = inFile.Read(bin, 0, bin.Length);
                             cs.Write(bin, 0, len);
                             rdlen = rdlen + len;
                         }
