@@ -411,7 +411,7 @@ namespace CommonLIB
 
             int i;
 
-            if (S == null || S.Trim() == "" || S.Trim() == string.Empty) { return tmpStr = QuotedChar + "" + QuotedChar; }
+            if (S == null || S.Trim() == "") { return QuotedChar + "" + QuotedChar; }
             for (i = tmpStr.Length - 1; i >= 0; i--)
                 if (tmpStr[i] == QuotedChar)
                 {
