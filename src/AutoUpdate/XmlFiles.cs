@@ -25,8 +25,7 @@ namespace AutoUpdate
         /// <returns></returns>
         public XmlNode FindNode(string xPath)
         {
-            XmlNode xn = this.SelectSingleNode(xPath);
-            return xn;
+            return this.SelectSingleNode(xPath);
         }
         /// <summary>
         /// 根据XPath返回字符串，节点不存在时返回null
@@ -47,8 +46,7 @@ namespace AutoUpdate
         public XmlNodeList GetNodeList(string xPath)
         {
             XmlNode xn = this.SelectSingleNode(xPath);
-            XmlNodeList xnlist = xn == null ? null : xn.ChildNodes;
-            return xnlist;
+            return xn == null ? null : xn.ChildNodes;
         }
     }
 }
