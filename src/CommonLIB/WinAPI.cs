@@ -30,6 +30,6 @@ namespace CommonLIB
         [DllImport("user32.dll", EntryPoint = "AnimateWindow", CharSet = CharSet.Auto)]
         public static extern bool AnimateWindow(IntPtr hwnd, int dwTime, int dwFlags);
         [DllImport("kernel32.dll", EntryPoint = "TerminateProcess", CharSet = CharSet.Auto)]
-        public static extern int TerminateProcess(HandleRef hWnd, int dwNewLong);
+        public static extern int TerminateProcess(HandleRef hProcess, int uExitCode);
     }
 }
